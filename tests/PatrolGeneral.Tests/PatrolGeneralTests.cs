@@ -155,6 +155,14 @@ namespace PatrolGeneral.Tests
         }
 
         [Fact]
+        public void MenuDisarm_SendsControlDevice()
+        {
+            ClientMain.RunCommand("menu 1:1:1 撤防");
+            XmlElement message = Assert.Single(messages);
+            Assert.Equal(new[] { "controldevice", "1:1:1", "撤防", "巡更接口" }, new[] { message.GetAttribute("name"), message.GetAttribute("addresscode"), message.GetAttribute("command"), message.GetAttribute("interfacename") });
+        }
+
+        [Fact]
         public void InterfaceReset_SendsResetDeviceAndShowsNormal()
         {
             ClientMain.RunCommand(Event("1:1:1", "故障"));

@@ -264,6 +264,15 @@ namespace DORTATEC.Integration
                     contextMenuDevice.Items.Add("-");
                     contextMenuDevice.Items.Add(menuItem);
                 }
+                if (!contextMenuDevice.Items.ContainsKey("撤防"))         //  撤防
+                {
+                    ToolStripMenuItem menuItem = new ToolStripMenuItem("撤防");
+                    menuItem.Name = "撤防";
+                    menuItem.Click += new EventHandler(Chefang_Click);
+
+                    contextMenuDevice.Items.Add("-");
+                    contextMenuDevice.Items.Add(menuItem);
+                }
             }
             catch (Exception ex)
             {
