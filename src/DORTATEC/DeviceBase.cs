@@ -48,7 +48,7 @@ namespace DORTATEC
         {
             if (!InitData())
                 return false;
-            InitResurce();
+            UpdateDisplay();
             return true;
         }
 

@@ -47,8 +47,13 @@ namespace PatrolGeneral.Tests
             return "<Message name=\"event\" addresscode=\"" + address + "\" interfacename=\"" + interfaceName + "\" eventname=\"" + eventname + "\" tag=\"" + tag + "\" time=\"2026-12-11 08:00:00\" level=\"1\"/>";
         }
 
+        /// <summary>
+        /// 设备图片路径的状态部分；显示的图片须是该路径的图片
+        /// </summary>
         private static string Image(DeviceBase device)
         {
+            Bitmap file = new Bitmap(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, device.imagePath));
+            Assert.Equal(file.GetPixel(0, 0), ((Bitmap)device.image).GetPixel(0, 0));
             return device.imagePath.Split('_').Last();
         }
 
@@ -84,7 +89,6 @@ namespace PatrolGeneral.Tests
         {
             Assert.Equal("Normal.gif", Image(point));
             Assert.Equal("Bypass.gif", Image(route));
-            Assert.NotNull(route.image);
 
             point.dataRow["State1"] = "";
             point.dataRow["State2"] = "报警";
