@@ -86,8 +86,9 @@ namespace DORTATEC.Integration
             }
             if (command == "add")
             {
-                DataRow map = devices[0].dataRow;
-                string xml = "<device mapguid=\"" + SecurityElement.Escape(map["MapGuid"].ToString()) + "\" mapname=\"" + SecurityElement.Escape(map["MapName"].ToString()) + "\" drawmode=\"\"/>";
+                string mapGuid = devices.Count > 0 ? devices[0].dataRow["MapGuid"].ToString() : Guid.NewGuid().ToString();     //  没有设备时为新地图，名称在对话框中填写
+                string mapName = devices.Count > 0 ? devices[0].dataRow["MapName"].ToString() : "";
+                string xml = "<device mapguid=\"" + SecurityElement.Escape(mapGuid) + "\" mapname=\"" + SecurityElement.Escape(mapName) + "\" drawmode=\"\"/>";
                 DeviceBaseConfig config = new PatrolGeneral().ShowConfig(xml);
                 if (config != null)
                     devices.Add(CreateDevice(config.rowDevice));

@@ -253,6 +253,20 @@ namespace PatrolGeneral.Tests
             DataRow row = SavedRow(added);
             Assert.Equal(new[] { "PatrolGeneral", "map-1", "巡更点9", "1:1:9" }, new[] { row["DeviceType"], row["MapGuid"], row["DeviceName"], row["KW"] });
             Assert.Equal("Normal.gif", Image(added));
+
+            DeviceDataAccess.tableDevice.Rows.Clear();
+            DeviceDataAccess.Save();
+            List<DeviceBase> first = ClientMain.LoadDevices(path);
+            OnNextDialog(form =>
+            {
+                PatrolGeneralConfig config = (PatrolGeneralConfig)form.Controls[0];
+                config.txtMap.Text = "二楼平面图";
+                config.txtX.Text = config.txtY.Text = config.txtW.Text = config.txtH.Text = "10";
+                config.txtDeviceName.Text = config.txtAddress.Text = config.cmbInterfaceName.Text = "1";
+                ClickSave(form);
+            });
+            ClientMain.RunCommand("add");
+            Assert.Equal("二楼平面图", SavedRow(Assert.Single(first))["MapName"]);
         }
 
         [Fact]
