@@ -345,7 +345,7 @@ namespace DORTATEC.Integration
             }
         }
         /// <summary>
-        /// 册子设备获得一个新的地址码
+        /// 复制设备获得一个新的地址码
         /// </summary>
         /// <returns></returns>
         public override DataRow GetColoneInfo()
