@@ -358,15 +358,12 @@ namespace DORTATEC.Integration
                     string[] arrS=addressCode.Split(':');
                     if(arrS.Length!=3)
                         return newRow;
-                    int num=0;
-                    if(arrS.Length>0)
-                       num = int.Parse(arrS[2])+1;
+                    int num=int.Parse(arrS[2])+1;
                     newRow["KW"] = arrS[0]+":"+arrS[1]+":"+num;
                 }
                 else
                 {
-                    string strAddress = CommonTools.GetNextIP(this.addressCode);
-                    newRow["KW"] = strAddress;
+                    newRow["KW"] = CommonTools.GetNextIP(this.addressCode);
                 }
                 return newRow;
             }
